@@ -208,5 +208,6 @@ public static class Program
 		}
 	}
 
-	static GameObject Find(string name) => GameObject.FindObjectsOfType<Transform>().First(t => t.name == name).gameObject;
+	// The newest active object of that name: the addition dropped last.
+	static GameObject Find(string name) => GameObject.FindObjectsOfType<Transform>().Last(t => t.name == name).gameObject;
 }

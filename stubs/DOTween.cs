@@ -115,6 +115,6 @@ namespace DG.Tweening
 		}
 
 		// Stops the target's tweens where they are, without completing them.
-		public static void DOKill(this Component target) => DOTween.running.Where(t => t.target == target).ToList().ForEach(t => t.done = true);
+		public static void DOKill(this Component target) => DOTween.running.Where(t => ReferenceEquals(t.target, target)).ToList().ForEach(t => t.done = true);
 	}
 }

@@ -99,6 +99,7 @@ public class GameTests
 		Program.Do("click Ok");
 		MoneyManager.Instance.RegisterChange(100);
 		Program.Do("click Addition_2");
+		Program.Do("wait 0.3");
 		Program.Do("click Yes");
 		Program.Do("wait 0.5");
 		Assert.Equal("70", Find<Text>("Coins").text);
