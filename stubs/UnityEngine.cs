@@ -111,15 +111,7 @@ namespace UnityEngine
 
 		internal void Activated(bool on)
 		{
-			foreach (var b in components.OfType<Behaviour>().ToList())
-			{
-				if (on && !b.awoken)
-				{
-					b.awoken = true;
-					b.Call("Awake");
-				}
-				if (b.enabled) b.Call(on ? "OnEnable" : "OnDisable");
-			}
+			foreach (var b in components.OfType<Behaviour>().ToList()) b.Turn(on);
 			foreach (var child in transform.children.ToList())
 			{
 				if (child.gameObject.activeSelf) child.gameObject.Activated(on);
@@ -145,12 +137,7 @@ namespace UnityEngine
 					field.SetValue(component, Activator.CreateInstance(t));
 			}
 			Add(component);
-			if (activeInHierarchy && component is Behaviour b)
-			{
-				b.awoken = true;
-				b.Call("Awake");
-				if (b.enabled) b.Call("OnEnable");
-			}
+			if (activeInHierarchy && component is Behaviour b) b.Turn(true);
 			return component;
 		}
 
@@ -239,6 +226,17 @@ namespace UnityEngine
 		}
 
 		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
+
+		// Awake on the first activation, then OnEnable or OnDisable as it turns on or off in the hierarchy.
+		internal void Turn(bool on)
+		{
+			if (on && !awoken)
+			{
+				awoken = true;
+				Call("Awake");
+			}
+			if (enabled) Call(on ? "OnEnable" : "OnDisable");
+		}
 	}
 
 	public class MonoBehaviour : Behaviour
