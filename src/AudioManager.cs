@@ -102,6 +102,7 @@ public class AudioManager : MonoBehaviour
 
 	public void PlayMusic(AudioClip clip, float volume01, bool isLoop)
 	{
+		if (clip == null) return;
 		AddToCache(clip, volume01);
 		if (MuteMusic) volume01 = 0;
 

@@ -78,6 +78,13 @@ public class PopupTombstone : PopupAnimation
             background.Show();
         }
 
+        // A popup still sliding in or out is active, so OnEnable won't run: its show is replayed
+        // from the rest position.
+        if (gameObject.activeSelf && raycastBlocker != null)
+        {
+            rt.anchoredPosition = positionOrigin;
+            OnEnable();
+        }
         gameObject.SetActive(true);
     }
 

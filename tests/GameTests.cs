@@ -115,6 +115,15 @@ public class GameTests
 		Program.Do("wait 0.5");
 		Assert.Equal("shop_open", Find<Image>("ShopButton").sprite.name);
 		Assert.Null(Find<Image>("Shop"));
+		// Opened again while it still slides down: it comes back up, whole.
+		Program.Do("click ShopButton");
+		Program.Do("wait 0.3");
+		Program.Do("click ShopButton");
+		Program.Do("wait 0.1");
+		Program.Do("click ShopButton");
+		Program.Do("wait 0.3");
+		Assert.Equal(Vector2.zero, ((RectTransform)Find<Image>("Shop").transform).anchoredPosition);
+		Assert.Equal(1, Find<Image>("Shop").color.a);
 	}
 
 	[Fact]
