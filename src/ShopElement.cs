@@ -26,11 +26,11 @@ public class ShopElement : MonoBehaviour
 
 	public void AnimateUnlock()
 	{
-		Graphic[] genGFC = groupPrice.GetComponentsInChildren<Graphic>();
-		Sequence genSeq = DOTween.Sequence();
-		foreach (Graphic gfc in genGFC)
-			genSeq.Insert(0, gfc.DOFade(0, 0.25f));
-		genSeq.AppendCallback(() => SetOwned(true));
+		Graphic[] graphics = groupPrice.GetComponentsInChildren<Graphic>();
+		Sequence sequence = DOTween.Sequence();
+		foreach (Graphic graphic in graphics)
+			sequence.Insert(0, graphic.DOFade(0, 0.25f));
+		sequence.AppendCallback(() => SetOwned(true));
 	}
 
 	public void DisplayPrice(int balancePrice)

@@ -19,27 +19,27 @@ public class StartScreenMainTweens : MonoBehaviour
 
 		seq.Insert(0, logo.DOBlendableLocalMoveBy(Vector3.down * 40, tweenLength).From());
 		{
-			Graphic[] genGFC = logo.GetComponentsInChildren<Graphic>();
-			foreach (Graphic gfc in genGFC)
-				seq.Insert(0, gfc.DOFade(0, tweenLength).From());
+			Graphic[] graphics = logo.GetComponentsInChildren<Graphic>();
+			foreach (Graphic graphic in graphics)
+				seq.Insert(0, graphic.DOFade(0, tweenLength).From());
 		}
 
 		//buttonPlay
 
 		seq.Insert(1 * intervalBetween, buttonPlay.DOBlendableLocalMoveBy(Vector3.down * 40, tweenLength).From());
 		{
-			Graphic[] genGFC = buttonPlay.GetComponentsInChildren<Graphic>();
-			foreach (Graphic gfc in genGFC)
-				seq.Insert(1 * intervalBetween, gfc.DOFade(0, tweenLength).From());
+			Graphic[] graphics = buttonPlay.GetComponentsInChildren<Graphic>();
+			foreach (Graphic graphic in graphics)
+				seq.Insert(1 * intervalBetween, graphic.DOFade(0, tweenLength).From());
 		}
 
 		//buttonMoreGames
 
 		seq.Insert(2 * intervalBetween, buttonMoreGames.DOBlendableLocalMoveBy(Vector3.down * 40, tweenLength).From());
 		{
-			Graphic[] genGFC = buttonMoreGames.GetComponentsInChildren<Graphic>();
-			foreach (Graphic gfc in genGFC)
-				seq.Insert(2 * intervalBetween, gfc.DOFade(0, tweenLength).From());
+			Graphic[] graphics = buttonMoreGames.GetComponentsInChildren<Graphic>();
+			foreach (Graphic graphic in graphics)
+				seq.Insert(2 * intervalBetween, graphic.DOFade(0, tweenLength).From());
 		}
 	}
 }
