@@ -37,20 +37,18 @@ public class RotateByAccelerometer : MonoBehaviour
 		filter.Enqueue(accel);
 		if (filter.Count > filterWindowSize) filter.Dequeue();
 
-		float sumx = 0, sumy = 0, sumz = 0;
+		float sumx = 0, sumy = 0;
 		foreach (var e in filter)
 		{
 			sumx += e.x;
 			sumy += e.y;
-			sumz += e.z;
 		}
-		float w1 = sumx / filter.Count;
-		float w2 = sumy / filter.Count;
-		float w3 = sumz / filter.Count;
+		float averageX = sumx / filter.Count;
+		float averageY = sumy / filter.Count;
 
-		w1 = -w1;
-		if (w2 > 0) w1 = Mathf.Sign(w1) * (2 - Mathf.Abs(w1));
-		float deg = w1 * 90;
+		averageX = -averageX;
+		if (averageY > 0) averageX = Mathf.Sign(averageX) * (2 - Mathf.Abs(averageX));
+		float deg = averageX * 90;
 
 		IsOver90 = Mathf.Abs(deg) > 90;
 		Sin = Mathf.Lerp(prevSin, Mathf.Sin(Mathf.Deg2Rad * Mathf.Abs(deg)), speed * Time.deltaTime);
