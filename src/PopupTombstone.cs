@@ -128,10 +128,10 @@ public class PopupTombstone : PopupAnimation
         {
             var go = new GameObject("RaycastBlocker");
             go.transform.parent = this.transform;
-            var rect = go.AddComponent<Image>();
-            rect.sprite = null;
-            rect.color = Color.clear;
-            rect.raycastTarget = true;
+            var image = go.AddComponent<Image>();
+            image.sprite = null;
+            image.color = Color.clear;
+            image.raycastTarget = true;
 
             raycastBlocker = (RectTransform)go.transform;
             // As the last sibling, the blocker draws over the other children and takes their

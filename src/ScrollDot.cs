@@ -5,9 +5,9 @@ public class ScrollDot : MonoBehaviour
 {
 	public Image fillImage;
 
-	public void FillByDistance(float param)
+	public void FillByDistance(float distance)
 	{
-		fillImage.fillOrigin = (int)((param < 0) ? Image.OriginHorizontal.Left : Image.OriginHorizontal.Right);
-		fillImage.fillAmount = Mathf.Clamp01(1 - Mathf.Abs(param));
+		fillImage.fillOrigin = (int)((distance < 0) ? Image.OriginHorizontal.Left : Image.OriginHorizontal.Right);
+		fillImage.fillAmount = Mathf.Clamp01(1 - Mathf.Abs(distance));
 	}
 }
